@@ -3412,6 +3412,7 @@ namespace pdbedit
             // args[1] the output directory, and args[2] the command.
             if (args.Length == 1 && (args[0].ToLower() == "-h" || args[0].ToLower() == "--h" || args[0].ToLower() == "-help" || args[0].ToLower() == "--help"))
             {
+                Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
                 StreamReader readme = new StreamReader("read me.txt", Encoding.GetEncoding("gb2312"));
                 Console.WriteLine(readme.ReadToEnd());
                 readme.Close();

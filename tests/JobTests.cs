@@ -29,6 +29,17 @@ namespace pdbedit.Tests
         static IEnumerable<int> Serials(IEnumerable<PdbAtom> atoms) => atoms.Select(a => a.Serial);
 
         [Fact]
+        public void HelpPrintsTheReadMeFromTheFolderItStartsIn()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "read me.txt")))
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar))!;
+            string printed = Pdb.Run(root, "-h");
+            Assert.Contains("-getchains", printed);
+            Assert.Contains("-trimnmr", printed);
+        }
+
+        [Fact]
         public void GetChainsWritesOnlyTheChosenChain()
         {
             var run = Job(Pdb.Data("two.pdb"), "-getchains", "A");
