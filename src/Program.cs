@@ -1568,6 +1568,7 @@ namespace pdbedit
                 {
                     result.residues.Enqueue(res);
                     count++;
+                    continue;
                 }
                 // Once more than 12 residues are collected, a residue whose serial is within 9 of
                 // the first residue's serial is taken as the start of the next NMR model, and the

@@ -297,6 +297,15 @@ namespace pdbedit.Tests
         }
 
         [Fact]
+        public void TrimNmrKeepsEachResidueOfTheFirstModelOnce()
+        {
+            var input = Pdb.Atoms(Pdb.Data("nmr.pdb"));
+            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("nmr.pdb"), "-trimnmr").Out, "nmr.pdb"));
+            // Model 1 holds the first half of the atoms; model 2 repeats its residues.
+            Assert.Equal(Serials(input.Take(input.Count / 2)), Serials(atoms));
+        }
+
+        [Fact]
         public void ErrorPathsPrintTheirMessages()
         {
             string two = Pdb.Data("two.pdb");
