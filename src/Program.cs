@@ -3730,7 +3730,7 @@ namespace pdbedit
                         Protein ptemp = SmartSelectiCode(DeleteHAtom(p));
                         Protein ProteinOut = CopyToNewProtein(ptemp);
                         ProteinOut.chains.Clear();
-                        foreach (Chain chTemp in p.chains)
+                        foreach (Chain chTemp in ptemp.chains)
                         {
                             Chain ChainTemp = CopyToNewChain(chTemp);
                             ChainTemp.residues.Clear();

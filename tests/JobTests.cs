@@ -281,6 +281,19 @@ namespace pdbedit.Tests
         }
 
         [Fact]
+        public void RewriteAllChainWritesTheCleanedCompleteResiduesAndTheHetatmRecords()
+        {
+            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-rewriteallchain").Out, "two.pdb"));
+            Assert.DoesNotContain(atoms, a => a.Element == "H");
+            var residues = atoms.Select(a => (a.Chain, a.Seq, a.ICode)).Distinct().ToList();
+            Assert.Contains(('A', 4, ' '), residues);
+            Assert.DoesNotContain(('A', 4, 'A'), residues);
+            // GLU A 6 has no O atom.
+            Assert.DoesNotContain(('A', 6, ' '), residues);
+            Assert.Equal(Serials(Two.Where(a => a.Record == "HETATM")), Serials(atoms.Where(a => a.Record == "HETATM")));
+        }
+
+        [Fact]
         public void GetLRadiusPrintsOneRadiusForEachChain()
         {
             var printed = Job(Pdb.Data("two.pdb"), "-getlradius").Printed.Split('\n', StringSplitOptions.RemoveEmptyEntries);
