@@ -3500,9 +3500,7 @@ namespace pdbedit
                     //选择id
                     if (ltemp.ToLower().Contains("id="))
                     {
-                        // Only the one character after '=' is taken, so molecule IDs above 9
-                        // cannot be chosen here.
-                        string ID = ltemp.Substring(ltemp.IndexOf("=") + 1, 1);
+                        string ID = ltemp.Substring(ltemp.IndexOf("=") + 1);
                         foreach (Protein p in Proteins)
                         {
                             Protein ProteinSelectmo = CopyToNewProtein(p);

@@ -94,6 +94,15 @@ namespace pdbedit.Tests
         }
 
         [Fact]
+        public void SelectMolByIdTakesTheWholeNumber()
+        {
+            var run = Job(Pdb.Data("tenmol.pdb"), "-selectmol", "id=10");
+            string file = Assert.Single(Directory.GetFiles(run.Out));
+            Assert.Equal("tenmol J chains.pdb", Path.GetFileName(file));
+            Assert.Equal("J", string.Concat(Pdb.Atoms(file).Select(a => a.Chain)));
+        }
+
+        [Fact]
         public void ChangeLabelShiftsEveryAtom()
         {
             var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-changelabel", "1", "2", "3").Out, "two.pdb"));
