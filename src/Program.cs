@@ -2398,14 +2398,15 @@ namespace pdbedit
             {
                 double TempC = Convert.ToDouble(temp);
                 // Values of 0 or below, from residues that were not found, are left out of the
-                // statistics. If none remain, Min throws.
+                // statistics. If none remain, no summary line is written.
                 if (TempC > 0.000)
                 {
                     H.Enqueue(TempC);
                     streamdata.Write("{0:F3},", TempC);
                 }
             }
-            streamWriter.WriteLine("All helix's min={0:F3},max={1:F3},E={2:F3}", H.Min(), H.Max(), H.Average());
+            if (H.Count != 0)
+                streamWriter.WriteLine("All helix's min={0:F3},max={1:F3},E={2:F3}", H.Min(), H.Max(), H.Average());
             streamWriter.WriteLine();
             foreach (SheetResidues ss in sheets)
             {
@@ -2437,7 +2438,8 @@ namespace pdbedit
                     streamdata.Write("{0:F3},", TempC);
                 }
             }
-            streamWriter.WriteLine("All sheet's min={0:F3},max={1:F3},E={2:F3}", T.Min(), T.Max(), T.Average());
+            if (T.Count != 0)
+                streamWriter.WriteLine("All sheet's min={0:F3},max={1:F3},E={2:F3}", T.Min(), T.Max(), T.Average());
             streamWriter.Close();
             streamdata.Close();
         }

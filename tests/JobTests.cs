@@ -180,6 +180,27 @@ namespace pdbedit.Tests
         }
 
         [Fact]
+        public void SSCADistanceWritesNeighbourCADistancesOfHelicesAndSheets()
+        {
+            var lines = File.ReadAllLines(Path.Combine(Job(Pdb.Data("two.pdb"), "-sscadistance").Out, "two SecondaryStructure.cadis"));
+            PdbAtom CA(char chain, int seq) => TwoAtoms.Single(a => a.Chain == chain && a.Seq == seq && a.ICode == ' ' && a.Name == "CA");
+            Assert.Contains(string.Format(CultureInfo.InvariantCulture, "A,1,GLY;2,ALA;Distance:{0:F3}", CA('A', 1).DistanceTo(CA('A', 2))), lines);
+            Assert.Contains(string.Format(CultureInfo.InvariantCulture, "B,3,VAL;4,ILE;Distance:{0:F3}", CA('B', 3).DistanceTo(CA('B', 4))), lines);
+            Assert.Contains(lines, l => l.StartsWith("All helix's min="));
+            Assert.Contains(lines, l => l.StartsWith("All sheet's min="));
+        }
+
+        [Fact]
+        public void SSCADistanceOnAHelixOnlyFileWritesTheHelixSummary()
+        {
+            var run = Job(Pdb.Data("nmr.pdb"), "-sscadistance");
+            Assert.Contains("sucessful!", run.Printed);
+            var lines = File.ReadAllLines(Path.Combine(run.Out, "nmr SecondaryStructure.cadis"));
+            Assert.Contains(lines, l => l.StartsWith("All helix's min="));
+            Assert.DoesNotContain(lines, l => l.StartsWith("All sheet's min="));
+        }
+
+        [Fact]
         public void CAParaMoveToZeroMovesEachResidueToItsCA()
         {
             var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-caparamovetozero").Out, "two.pdb"));
