@@ -1656,7 +1656,7 @@ namespace pdbedit
                                 stream.Write(atom.atomtype.PadRight(3, ' '));
                             }
                             stream.Write(atom.altLoc);
-                            stream.Write(residue.residuename);
+                            stream.Write(residue.residuename.PadLeft(3));
                             stream.Write(" ");
                             stream.Write(chain.chainID);
                             // These widths and spaces keep the fixed PDB columns, with X, Y and Z
@@ -1700,7 +1700,7 @@ namespace pdbedit
                                 stream.Write(atom.atomtype.PadRight(3, ' '));
                             }
                             stream.Write(atom.altLoc);
-                            stream.Write(residue.residuename);
+                            stream.Write(residue.residuename.PadLeft(3));
                             stream.Write(" ");
                             stream.Write(chain.chainID);
                             stream.Write("{0,4}", residue.residueserial);

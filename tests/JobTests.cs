@@ -320,7 +320,7 @@ namespace pdbedit.Tests
             Assert.DoesNotContain(('A', 4, 'A'), residues);
             // GLU A 6 has no O atom.
             Assert.DoesNotContain(('A', 6, ' '), residues);
-            Assert.Equal(Serials(Two.Where(a => a.Record == "HETATM")), Serials(atoms.Where(a => a.Record == "HETATM")));
+            Assert.Equal(Two.Where(a => a.Record == "HETATM"), atoms.Where(a => a.Record == "HETATM"));
         }
 
         [Fact]
