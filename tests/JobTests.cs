@@ -28,6 +28,16 @@ namespace pdbedit.Tests
 
         static IEnumerable<int> Serials(IEnumerable<PdbAtom> atoms) => atoms.Select(a => a.Serial);
 
+        // Insertion codes resolved as -sselecticode does: residue 4 stays and 4A goes; 5A, the only residue 5, stays.
+        static List<(char, int, char)> AssertICodesResolved(List<PdbAtom> atoms)
+        {
+            var residues = atoms.Select(a => (a.Chain, a.Seq, a.ICode)).Distinct().ToList();
+            Assert.Contains(('A', 4, ' '), residues);
+            Assert.DoesNotContain(('A', 4, 'A'), residues);
+            Assert.Contains(('A', 5, 'A'), residues);
+            return residues;
+        }
+
         [Fact]
         public void HelpPrintsTheReadMeFromTheFolderItStartsIn()
         {
@@ -58,11 +68,7 @@ namespace pdbedit.Tests
         [Fact]
         public void SSelectICodeKeepsTheFirstResidueOfEachSerial()
         {
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-sselecticode").Out, "two.pdb"));
-            var residues = atoms.Select(a => (a.Chain, a.Seq, a.ICode)).Distinct().ToList();
-            Assert.Contains(('A', 4, ' '), residues);
-            Assert.DoesNotContain(('A', 4, 'A'), residues);
-            Assert.Contains(('A', 5, 'A'), residues);
+            AssertICodesResolved(Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-sselecticode").Out, "two.pdb")));
         }
 
         [Fact]
@@ -120,10 +126,7 @@ namespace pdbedit.Tests
         {
             var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-predocking").Out, "two.pdb"));
             Assert.DoesNotContain(atoms, a => a.Element == "H");
-            var residues = atoms.Select(a => (a.Chain, a.Seq, a.ICode)).Distinct().ToList();
-            Assert.Contains(('A', 4, ' '), residues);
-            Assert.DoesNotContain(('A', 4, 'A'), residues);
-            Assert.Contains(('A', 5, 'A'), residues);
+            AssertICodesResolved(atoms);
         }
 
         [Fact]
@@ -315,11 +318,8 @@ namespace pdbedit.Tests
         {
             var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-rewriteallchain").Out, "two.pdb"));
             Assert.DoesNotContain(atoms, a => a.Element == "H");
-            var residues = atoms.Select(a => (a.Chain, a.Seq, a.ICode)).Distinct().ToList();
-            Assert.Contains(('A', 4, ' '), residues);
-            Assert.DoesNotContain(('A', 4, 'A'), residues);
             // GLU A 6 has no O atom.
-            Assert.DoesNotContain(('A', 6, ' '), residues);
+            Assert.DoesNotContain(('A', 6, ' '), AssertICodesResolved(atoms));
             Assert.Equal(Two.Where(a => a.Record == "HETATM"), atoms.Where(a => a.Record == "HETATM"));
         }
 
