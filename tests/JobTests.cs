@@ -7,15 +7,29 @@ using Xunit;
 
 namespace pdbedit.Tests
 {
-    public class JobTests
+    public class JobTests : IDisposable
     {
         static readonly List<PdbAtom> Two = Pdb.Atoms(Pdb.Data("two.pdb"));
         static readonly List<PdbAtom> TwoAtoms = Two.Where(a => a.Record == "ATOM").ToList();
 
-        // Runs one command on an input in a fresh folder, with the output folder "out" in it.
-        static (string Work, string Out, string Printed) Job(string input, params string[] command)
+        readonly List<string> folders = new List<string>();
+
+        string NewFolder()
         {
-            string work = Pdb.NewFolder();
+            folders.Add(Directory.CreateTempSubdirectory("pdbedit").FullName);
+            return folders.Last();
+        }
+
+        public void Dispose()
+        {
+            foreach (string folder in folders)
+                Directory.Delete(folder, true);
+        }
+
+        // Runs one command on an input in a fresh folder, with the output folder "out" in it.
+        (string Work, string Out, string Printed) Job(string input, params string[] command)
+        {
+            string work = NewFolder();
             string printed = Pdb.Run(work, new[] { input, "out" }.Concat(command).ToArray());
             return (work, Path.Combine(work, "out"), printed);
         }
@@ -282,7 +296,7 @@ namespace pdbedit.Tests
         [Fact]
         public void GetCAChainOnAFolderKeepsTheCAAtomsOfEveryFile()
         {
-            string work = Pdb.NewFolder();
+            string work = NewFolder();
             Directory.CreateDirectory(Path.Combine(work, "in"));
             foreach (string name in new[] { "two.pdb", "tenmol.pdb" })
                 File.Copy(Pdb.Data(name), Path.Combine(work, "in", name));
@@ -366,7 +380,7 @@ namespace pdbedit.Tests
                 (new[] { two, "out", "-revallresidue", "CA", "C", "CB" }, "Residue two,GLY,1 doesn't contain CB Atom"),
             };
             foreach (var (args, message) in cases)
-                Assert.Contains(message, Pdb.Run(Pdb.NewFolder(), args));
+                Assert.Contains(message, Pdb.Run(NewFolder(), args));
         }
     }
 }

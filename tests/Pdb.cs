@@ -18,8 +18,6 @@ namespace pdbedit.Tests
     {
         public static string Data(string name) => Path.Combine(AppContext.BaseDirectory, "data", name);
 
-        public static string NewFolder() => Directory.CreateTempSubdirectory("pdbedit").FullName;
-
         // Runs the built program as `dotnet pdbedit.dll args` in workDir and returns what it printed.
         public static string Run(string workDir, params string[] args)
         {
