@@ -34,6 +34,11 @@ namespace pdbedit.Tests
             return (work, Path.Combine(work, "out"), printed);
         }
 
+        // Runs one command on two.pdb and reads the "two.pdb" that it writes.
+        List<PdbAtom> TwoOut(params string[] command) => Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), command).Out, "two.pdb"));
+
+        static PdbAtom CA(char chain, int seq) => TwoAtoms.Single(a => a.Chain == chain && a.Seq == seq && a.ICode == ' ' && a.Name == "CA");
+
         static void Near(double expected, double actual, double tolerance = 0.006) =>
             Assert.InRange(actual, expected - tolerance, expected + tolerance);
 
@@ -75,20 +80,20 @@ namespace pdbedit.Tests
         [Fact]
         public void DeleteHLeavesNoHydrogen()
         {
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-deleteh").Out, "two.pdb"));
+            var atoms = TwoOut("-deleteh");
             Assert.Equal(Serials(TwoAtoms.Where(a => a.Element != "H")), Serials(atoms));
         }
 
         [Fact]
         public void SSelectICodeKeepsTheFirstResidueOfEachSerial()
         {
-            AssertICodesResolved(Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-sselecticode").Out, "two.pdb")));
+            AssertICodesResolved(TwoOut("-sselecticode"));
         }
 
         [Fact]
         public void DSelectICodeKeepsOnlyBlankInsertionCodes()
         {
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-dselecticode").Out, "two.pdb"));
+            var atoms = TwoOut("-dselecticode");
             Assert.Equal(Serials(TwoAtoms.Where(a => a.ICode == ' ')), Serials(atoms));
         }
 
@@ -125,7 +130,7 @@ namespace pdbedit.Tests
         [Fact]
         public void ChangeLabelShiftsEveryAtom()
         {
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-changelabel", "1", "2", "3").Out, "two.pdb"));
+            var atoms = TwoOut("-changelabel", "1", "2", "3");
             Assert.Equal(TwoAtoms.Count, atoms.Count);
             foreach (var (a, b) in TwoAtoms.Zip(atoms))
             {
@@ -138,7 +143,7 @@ namespace pdbedit.Tests
         [Fact]
         public void PreDockingDeletesHydrogenAndResolvesInsertionCodes()
         {
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-predocking").Out, "two.pdb"));
+            var atoms = TwoOut("-predocking");
             Assert.DoesNotContain(atoms, a => a.Element == "H");
             AssertICodesResolved(atoms);
         }
@@ -184,7 +189,7 @@ namespace pdbedit.Tests
         public void LigInteractionPutsTheLigandDistanceInOccupancy()
         {
             var zinc = Two.Single(a => a.Record == "HETATM");
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-liginteraction").Out, "two.pdb"));
+            var atoms = TwoOut("-liginteraction");
             Assert.Equal(TwoAtoms.Count, atoms.Count);
             foreach (var (a, b) in TwoAtoms.Zip(atoms))
             {
@@ -200,7 +205,6 @@ namespace pdbedit.Tests
         public void SSCADistanceWritesNeighbourCADistancesOfHelicesAndSheets()
         {
             var lines = File.ReadAllLines(Path.Combine(Job(Pdb.Data("two.pdb"), "-sscadistance").Out, "two SecondaryStructure.cadis"));
-            PdbAtom CA(char chain, int seq) => TwoAtoms.Single(a => a.Chain == chain && a.Seq == seq && a.ICode == ' ' && a.Name == "CA");
             Assert.Contains(string.Format(CultureInfo.InvariantCulture, "A,1,GLY;2,ALA;Distance:{0:F3}", CA('A', 1).DistanceTo(CA('A', 2))), lines);
             Assert.Contains(string.Format(CultureInfo.InvariantCulture, "B,3,VAL;4,ILE;Distance:{0:F3}", CA('B', 3).DistanceTo(CA('B', 4))), lines);
             Assert.Contains(lines, l => l.StartsWith("All helix's min="));
@@ -220,7 +224,7 @@ namespace pdbedit.Tests
         [Fact]
         public void CAParaMoveToZeroMovesEachResidueToItsCA()
         {
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-caparamovetozero").Out, "two.pdb"));
+            var atoms = TwoOut("-caparamovetozero");
             foreach (var (a, b) in TwoAtoms.Zip(atoms))
             {
                 var ca = Find(TwoAtoms, a, "CA");
@@ -233,7 +237,7 @@ namespace pdbedit.Tests
         [Fact]
         public void RevAllResidueTurnsEachResidueIntoItsOwnFrame()
         {
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-revallresidue", "CA", "C", "N").Out, "two.pdb"));
+            var atoms = TwoOut("-revallresidue", "CA", "C", "N");
             Assert.Equal(TwoAtoms.Count, atoms.Count);
             foreach (var (a, b) in TwoAtoms.Zip(atoms))
             {
@@ -272,9 +276,7 @@ namespace pdbedit.Tests
             Near(0, pair[1].X + pair[1].Y + pair[1].Z, 0.0005);
             Near(0, pair[2].Y, 0.0005);
             Near(0, pair[2].Z, 0.0005);
-            var caOne = TwoAtoms.Single(a => a.Chain == 'A' && a.Seq == 1 && a.Name == "CA");
-            var caTwo = TwoAtoms.Single(a => a.Chain == 'A' && a.Seq == 2 && a.Name == "CA");
-            Near(caOne.DistanceTo(caTwo), Math.Sqrt(pair[5].X * pair[5].X + pair[5].Y * pair[5].Y + pair[5].Z * pair[5].Z), 0.003);
+            Near(CA('A', 1).DistanceTo(CA('A', 2)), Math.Sqrt(pair[5].X * pair[5].X + pair[5].Y * pair[5].Y + pair[5].Z * pair[5].Z), 0.003);
             // Residues 4 and 4A share a serial, so LEU-VAL is no valid pair.
             Assert.Empty(Pdb.Atoms(Path.Combine(run.Out, "LEUVAL.pdb")));
         }
@@ -287,10 +289,8 @@ namespace pdbedit.Tests
             Assert.Equal(new[] { "CA", "CA" }, pair.Select(a => a.Name));
             var values = File.ReadAllLines(Path.Combine(output, "GLYALA.dis"))[1]
                 .Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-            var caOne = TwoAtoms.Single(a => a.Chain == 'A' && a.Seq == 1 && a.Name == "CA");
-            var caTwo = TwoAtoms.Single(a => a.Chain == 'A' && a.Seq == 2 && a.Name == "CA");
             Near(pair[1].Y * pair[1].Y + pair[1].Z * pair[1].Z, values[0], 0.01);
-            Near(Math.Pow(caOne.DistanceTo(caTwo), 2), values[1], 0.0001);
+            Near(Math.Pow(CA('A', 1).DistanceTo(CA('A', 2)), 2), values[1], 0.0001);
         }
 
         [Fact]
@@ -330,7 +330,7 @@ namespace pdbedit.Tests
         [Fact]
         public void RewriteAllChainWritesTheCleanedCompleteResiduesAndTheHetatmRecords()
         {
-            var atoms = Pdb.Atoms(Path.Combine(Job(Pdb.Data("two.pdb"), "-rewriteallchain").Out, "two.pdb"));
+            var atoms = TwoOut("-rewriteallchain");
             Assert.DoesNotContain(atoms, a => a.Element == "H");
             // GLU A 6 has no O atom.
             Assert.DoesNotContain(('A', 6, ' '), AssertICodesResolved(atoms));
