@@ -1203,7 +1203,7 @@ namespace pdbedit
                     AtomTemp.tempfactor = Convert.ToDouble(temp.Substring(60, 6));
 
                     //有些文件缺少元素符和电荷数两项数据，必须通过判断补全
-                    if (temp.Trim().Count() > 67 && temp.Substring(78, 2).Trim().Length != 0)
+                    if (temp.Trim().Count() > 67 && temp.Substring(76, 2).Trim().Length != 0)
                         AtomTemp.element = temp.Substring(76, 2).Trim();
                     else if ((temp.ElementAt(12) != ' ') && (Number.IndexOf(AtomTemp.atomtype.ElementAt(0)) == -1))
                         AtomTemp.element = AtomTemp.atomtype.Substring(0, 2);

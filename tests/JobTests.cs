@@ -188,7 +188,7 @@ namespace pdbedit.Tests
         [Fact]
         public void LigInteractionPutsTheLigandDistanceInOccupancy()
         {
-            var zinc = Two.Single(a => a.Record == "HETATM");
+            var zinc = Two.First(a => a.Record == "HETATM");
             var atoms = TwoOut("-liginteraction");
             Assert.Equal(TwoAtoms.Count, atoms.Count);
             foreach (var (a, b) in TwoAtoms.Zip(atoms))
