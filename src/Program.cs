@@ -1960,7 +1960,7 @@ namespace pdbedit
                     string path = ProteinPath + protein.proteinname + "_" + ProteinMols.ElementAt(i).proteinmessage.Molecules.First().MoleculeID.ToString();
                     for (int j = i + 1; j < ProteinMols.Count; j++)
                     {
-                        PdbFileName = PdbFileName + "_" + ProteinMols.ElementAt(j).proteinmessage.Molecules.First().MoleculeName;//文件名
+                        string PairFileName = PdbFileName + "_" + ProteinMols.ElementAt(j).proteinmessage.Molecules.First().MoleculeName;//文件名
                         Protein ResidueProtein = new Protein();//包含氨基酸残基的蛋白质
                         ResidueProtein.proteinmessage = new Message();
                         ResidueProtein.proteinmessage.Molecules = new Queue<Molecule>();
@@ -1973,7 +1973,7 @@ namespace pdbedit
                         ResidueProtein.proteinmessage.Molecules.Enqueue(ProteinMols.ElementAt(j).proteinmessage.Molecules.First());
                         // Spaces become '-' and path separators and ':' become spaces, so the
                         // molecule names can be used in a file name.
-                        ResidueProtein.proteinname = PdbFileName.Replace(" ", "-").Replace(GetPathSymbol(), " ").Replace(":", " ");
+                        ResidueProtein.proteinname = PairFileName.Replace(" ", "-").Replace(GetPathSymbol(), " ").Replace(":", " ");
 
                         string pathp = path + "_" + ProteinMols.ElementAt(j).proteinmessage.Molecules.First().MoleculeID + GetPathSymbol();
 

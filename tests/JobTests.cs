@@ -156,11 +156,15 @@ namespace pdbedit.Tests
             var atoms = Pdb.Atoms(pdb);
             Assert.Equal("AB", string.Concat(atoms.Select(a => a.Chain).Distinct()));
             Assert.DoesNotContain(atoms, a => a.Element == "H");
+            // With more molecules, each pair's file is still named after its own two.
+            string ten = Path.Combine(Job(Pdb.Data("tenmol.pdb"), "-rosetta-predocking").Out, "tenmol", "tenmol_1_3");
+            Assert.Equal("tenmol_ONEMOL_THREEMOL.pdb", Path.GetFileName(Assert.Single(Directory.GetFiles(ten, "*.pdb"))));
             foreach (string options in new[] { "PreDocking", "Docking" })
             {
                 var lines = File.ReadAllLines(Path.Combine(pair, options));
                 Assert.Contains("-partners A_B", lines);
                 Assert.Contains("-s out/two/two_1_2/" + Path.GetFileName(pdb), lines);
+                Assert.Contains("-s out/tenmol/tenmol_1_3/tenmol_ONEMOL_THREEMOL.pdb", File.ReadAllLines(Path.Combine(ten, options)));
             }
         }
 
