@@ -3624,7 +3624,7 @@ namespace pdbedit
                     Queue<AminoPairList> pairs = new Queue<AminoPairList>();
                     pairs = GetAminoPairs(Proteins);
                     int total = 0;
-                    StreamWriter Dat = new StreamWriter("D:\\outinfo.txt");
+                    StreamWriter Dat = new StreamWriter(outpath + "outinfo.txt");
                     foreach (AminoPairList ppairTemp in pairs)
                     {
                         AminoPairList APtemp = ppairTemp;

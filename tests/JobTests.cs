@@ -271,7 +271,7 @@ namespace pdbedit.Tests
         public void GetAminoPairWritesBackbonePairsInTheHeadFrameAndCounts()
         {
             var run = Job(Pdb.Data("two.pdb"), "-getaminopair");
-            var counts = File.ReadAllLines(Path.Combine(run.Work, "D:\\outinfo.txt"));
+            var counts = File.ReadAllLines(Path.Combine(run.Out, "outinfo.txt"));
             int neighbours = TwoAtoms.GroupBy(a => a.Chain).Sum(c => c.Select(a => (a.Seq, a.ICode)).Distinct().Count() - 1);
             Assert.Equal(neighbours.ToString(), counts.Last());
             Assert.Contains("GLYALA:1", counts);
