@@ -3123,7 +3123,7 @@ namespace pdbedit
             // part before the dash picks which atoms are scored, the part after picks which atoms
             // they are scored against.
             int index = Mode.IndexOf('-');
-            string OutPutD = Mode.Substring(0, index).ToLower();
+            string OutPutD = Mode.Substring(0, Math.Max(index, 0)).ToLower();
             string ComputerD = Mode.Substring(index + 1).ToLower();
             if (OutPutD == "atom")
             {

@@ -379,6 +379,7 @@ namespace pdbedit.Tests
                 (new[] { two, "out", "-getldepth" }, "input mode and pattern argument"),
                 (new[] { two, "out", "-getldepth", "atom-atom", "local" }, "input local R argument"),
                 (new[] { two, "out", "-getldepth", "foo-atom", "global" }, "mode first argument is wrong!"),
+                (new[] { two, "out", "-getldepth", "atom", "global" }, "mode first argument is wrong!"),
                 (new[] { two, "out", "-getldepth", "atom-foo", "global" }, "mode last argument is wrong!"),
                 (new[] { two, "out", "-getldepth", "atom-atom", "foo" }, "pattern argument is wrong!"),
                 (new[] { two, "out", "-revallresidue", "CA", "C", "CB" }, "Residue two,GLY,1 doesn't contain CB Atom"),
