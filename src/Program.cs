@@ -779,7 +779,7 @@ namespace pdbedit
                     if (CurrentSequence != ' ' && CurrentSequence != temp.ElementAt(11))
                     {
                         ProteinTemp.proteinmessage.ChainSequence.Enqueue(SequenceTemp);
-                        SequenceTemp.ResidueName.Clear();
+                        SequenceTemp.ResidueName = new Queue<string>();
                         CurrentSequence = temp.ElementAt(11);
                         SequenceTemp.ChainId = temp.ElementAt(11);
                         string result = temp.Substring(19).Trim();
