@@ -685,13 +685,13 @@ namespace pdbedit
             ProteinTemp.chains = new Queue<Chain>();
 
             //存储一条chain中的原子队列
-            Queue<Atom> chainA = new Queue<Atom>();
+            Queue<Atom> residueAtoms = new Queue<Atom>();
 
             //存储一个chain中残基的队列
             Queue<Residue> residues = new Queue<Residue>();
 
             //存储chain队列
-            Queue<Chain> hetChain = new Queue<Chain>();
+            Queue<Chain> chainsTemp = new Queue<Chain>();
 
             //记录amino的serial，用来判断上一个氨基酸是否读取完整
             int serial = -9999;
@@ -718,7 +718,7 @@ namespace pdbedit
             string hetResidueName = "";
             //记录chainid，用于判断上一个chain是否已经读完
             char hetchainid = ' ';
-            char hetcharge = '?';
+            char heticode = '?';
 
 
             //记录chain的sequence
@@ -815,13 +815,13 @@ namespace pdbedit
                         ResidueTemp1.residuename = ResidueName;
                         ResidueTemp1.residueserial = serial;
                         ResidueTemp1.iCode = icode;
-                        foreach (Atom ATemp in chainA)
+                        foreach (Atom ATemp in residueAtoms)
                         {
                             Atom AData = ATemp;
                             ResidueTemp1.atoms.Enqueue(AData);
                         }
                         residues.Enqueue(ResidueTemp1);
-                        chainA.Clear();
+                        residueAtoms.Clear();
 
                         //设置残基类型和残基序列便于将后进的氨基酸原子数据正确的存储至我们需要的chain中
 
@@ -841,7 +841,7 @@ namespace pdbedit
                             Residue RData = RTemp1;
                             Pchain1.residues.Enqueue(RData);
                         }
-                        hetChain.Enqueue(Pchain1);
+                        chainsTemp.Enqueue(Pchain1);
                         residues.Clear();
 
                         chainid = temp.ElementAt(21);
@@ -862,7 +862,7 @@ namespace pdbedit
                     // A new residue starts when the residue-number text or the insertion code
                     // differs from the current one. Atoms of one residue must therefore be
                     // consecutive in the file.
-                    if (chainA.Count != 0 && (serial.ToString() != temp.Substring(22, 4).Trim() || icode != temp.ElementAt(26)))
+                    if (residueAtoms.Count != 0 && (serial.ToString() != temp.Substring(22, 4).Trim() || icode != temp.ElementAt(26)))
                     {
                         //将氨基酸原子数据存储至残基中
                         Residue ResidueTemp1 = new Residue();
@@ -870,13 +870,13 @@ namespace pdbedit
                         ResidueTemp1.residuename = ResidueName;
                         ResidueTemp1.residueserial = serial;
                         ResidueTemp1.iCode = icode;
-                        foreach (Atom ATemp in chainA)
+                        foreach (Atom ATemp in residueAtoms)
                         {
                             Atom AData = ATemp;
                             ResidueTemp1.atoms.Enqueue(AData);
                         }
                         residues.Enqueue(ResidueTemp1);
-                        chainA.Clear();
+                        residueAtoms.Clear();
 
                         //设置残基类型和残基序列便于将后进的氨基酸原子数据正确的存储至我们需要的chain中
 
@@ -924,7 +924,7 @@ namespace pdbedit
                     // The insertion code is updated after the boundary test, so the test compares
                     // each atom with the previous atom's code.
                     icode = temp.ElementAt(26);
-                    chainA.Enqueue(AtomTemp);
+                    residueAtoms.Enqueue(AtomTemp);
                     continue;
                 }
 
@@ -1117,9 +1117,7 @@ namespace pdbedit
                         ResidueTemp1.atoms = new Queue<Atom>();
                         ResidueTemp1.residuename = hetResidueName;
                         ResidueTemp1.residueserial = hetserial;
-                        // For hetero records, the insertion-code column is stored in the variable
-                        // named hetcharge and then in the residue's iCode.
-                        ResidueTemp1.iCode = hetcharge;
+                        ResidueTemp1.iCode = heticode;
                         foreach (Atom ATemp in hetA)
                         {
                             Atom AData = ATemp;
@@ -1161,17 +1159,17 @@ namespace pdbedit
                         else
                             hetserial = 0;
                         hetResidueName = temp.Substring(17, 3).Trim();
-                        hetcharge = temp.ElementAt(26);
+                        heticode = temp.ElementAt(26);
                     }
 
-                    if (hetA.Count != 0 && (hetserial.ToString() != temp.Substring(22, 4).Trim() || hetcharge != temp.ElementAt(26)))
+                    if (hetA.Count != 0 && (hetserial.ToString() != temp.Substring(22, 4).Trim() || heticode != temp.ElementAt(26)))
                     {
                         //将氨基酸原子数据存储至残基中
                         Residue ResidueTemp1 = new Residue();
                         ResidueTemp1.atoms = new Queue<Atom>();
                         ResidueTemp1.residuename = hetResidueName;
                         ResidueTemp1.residueserial = hetserial;
-                        ResidueTemp1.iCode = hetcharge;
+                        ResidueTemp1.iCode = heticode;
                         foreach (Atom ATemp in hetA)
                         {
                             Atom AData = ATemp;
@@ -1217,7 +1215,7 @@ namespace pdbedit
                     else
                         AtomTemp.charge = "";
 
-                    hetcharge = temp.ElementAt(26);
+                    heticode = temp.ElementAt(26);
                     hetA.Enqueue(AtomTemp);
                     continue;
                 }
@@ -1227,7 +1225,7 @@ namespace pdbedit
             ProteinTemp.proteinmessage.ChainSequence.Enqueue(SequenceTemp);
             Residue ResidueTemp = new Residue();
             ResidueTemp.atoms = new Queue<Atom>();
-            foreach (Atom ATemp in chainA)
+            foreach (Atom ATemp in residueAtoms)
             {
                 Atom AData = ATemp;
                 ResidueTemp.atoms.Enqueue(AData);
@@ -1236,7 +1234,7 @@ namespace pdbedit
             ResidueTemp.residueserial = serial;
             ResidueTemp.iCode = icode;
             residues.Enqueue(ResidueTemp);
-            chainA.Clear();
+            residueAtoms.Clear();
 
             Chain chainTemp = new Chain();
             chainTemp.chainID = chainid;
@@ -1246,12 +1244,12 @@ namespace pdbedit
                 Residue RData = RTemp;
                 chainTemp.residues.Enqueue(RData);
             }
-            hetChain.Enqueue(chainTemp);
+            chainsTemp.Enqueue(chainTemp);
             residues.Clear();
             //存储chain
-            foreach (Chain cTemp in hetChain)
+            foreach (Chain cTemp in chainsTemp)
                 ProteinTemp.chains.Enqueue(cTemp);
-            hetChain.Clear();
+            chainsTemp.Clear();
 
 
 
@@ -1277,7 +1275,7 @@ namespace pdbedit
             }
             ResidueTempHetatm.residuename = hetResidueName;
             ResidueTempHetatm.residueserial = hetserial;
-            ResidueTempHetatm.iCode = hetcharge;
+            ResidueTempHetatm.iCode = heticode;
             hetResidues.Enqueue(ResidueTempHetatm);
             hetA.Clear();
 
@@ -1725,7 +1723,7 @@ namespace pdbedit
 
         static Protein DefaultSelectiCode(Protein ProteinIn)
         {
-            char imp = ' ';
+            char blank = ' ';
             Protein ProteinOut = CopyToNewProtein(ProteinIn);
             ProteinOut.chains.Clear();
             foreach (Chain chainTemp in ProteinIn.chains)
@@ -1739,7 +1737,7 @@ namespace pdbedit
                     Residue ResiOut = new Residue();
                     // Only residues with a blank insertion code are kept. Inserted residues such
                     // as 27A are dropped.
-                    if (resiTemp.iCode == imp)
+                    if (resiTemp.iCode == blank)
                     {
                         ResiOut = CopyToNewResidue(resiTemp);
                         ChainOut.residues.Enqueue(ResiOut);
@@ -1759,36 +1757,36 @@ namespace pdbedit
 
         static Protein SmartSelectiCode(Protein ProteinIn)
         {
-            char imp = ' ';
+            char blank = ' ';
             Protein ProteinOut = CopyToNewProtein(ProteinIn);
             ProteinOut.chains.Clear();
 
-            var Beneficial = from chain in ProteinIn.chains
+            var Insertions = from chain in ProteinIn.chains
                              from residue in chain.residues
-                             where residue.iCode != imp
+                             where residue.iCode != blank
                              select new { chainId = chain.chainID, residueserial = residue.residueserial };
             // With no insertion codes in the file, this is the same as keeping every residue with
             // a blank code.
-            if (Beneficial.Count() == 0)
+            if (Insertions.Count() == 0)
                 ProteinOut = DefaultSelectiCode(ProteinIn);
             else
             {
                 Queue<ExtraResidueInfo> ExtraResidues = new Queue<ExtraResidueInfo>();
                 char tempid = '?';
                 int tempsnumber = -999999;
-                foreach (var Beneficialtemp in Beneficial)
+                foreach (var InsertionTemp in Insertions)
                 {
                     if (tempid == '?')
                     {
-                        tempid = Beneficialtemp.chainId;
-                        tempsnumber = Beneficialtemp.residueserial;
+                        tempid = InsertionTemp.chainId;
+                        tempsnumber = InsertionTemp.residueserial;
 
                         ExtraResidueInfo ExtraTemp = new ExtraResidueInfo();
-                        ExtraTemp.ChainId = Beneficialtemp.chainId;
-                        ExtraTemp.ResidueSerial = Beneficialtemp.residueserial;
+                        ExtraTemp.ChainId = InsertionTemp.chainId;
+                        ExtraTemp.ResidueSerial = InsertionTemp.residueserial;
                         var Itemp = from chain in ProteinIn.chains
                                     from residue in chain.residues
-                                    where chain.chainID == Beneficialtemp.chainId && residue.residueserial == Beneficialtemp.residueserial
+                                    where chain.chainID == InsertionTemp.chainId && residue.residueserial == InsertionTemp.residueserial
                                     select residue.iCode;
                         ExtraTemp.Icodes = new Queue<char>();
                         // Icodes holds every residue in the chain with this serial, blank code
@@ -1799,16 +1797,16 @@ namespace pdbedit
                         }
                         ExtraResidues.Enqueue(ExtraTemp);
                     }
-                    // Beneficial lists one entry per coded residue, so consecutive entries with
+                    // Insertions lists one entry per coded residue, so consecutive entries with
                     // the same chain and serial are grouped into a single ExtraResidueInfo.
-                    if (tempid != Beneficialtemp.chainId || tempsnumber != Beneficialtemp.residueserial)
+                    if (tempid != InsertionTemp.chainId || tempsnumber != InsertionTemp.residueserial)
                     {
                         ExtraResidueInfo ExtraTemp = new ExtraResidueInfo();
-                        ExtraTemp.ChainId = Beneficialtemp.chainId;
-                        ExtraTemp.ResidueSerial = Beneficialtemp.residueserial;
+                        ExtraTemp.ChainId = InsertionTemp.chainId;
+                        ExtraTemp.ResidueSerial = InsertionTemp.residueserial;
                         var Itemp = from chain in ProteinIn.chains
                                     from residue in chain.residues
-                                    where chain.chainID == Beneficialtemp.chainId && residue.residueserial == Beneficialtemp.residueserial
+                                    where chain.chainID == InsertionTemp.chainId && residue.residueserial == InsertionTemp.residueserial
                                     select residue.iCode;
                         ExtraTemp.Icodes = new Queue<char>();
                         for (int i = 0; i < Itemp.Count(); i++)
@@ -1818,8 +1816,8 @@ namespace pdbedit
                         ExtraResidues.Enqueue(ExtraTemp);
 
 
-                        tempid = Beneficialtemp.chainId;
-                        tempsnumber = Beneficialtemp.residueserial;
+                        tempid = InsertionTemp.chainId;
+                        tempsnumber = InsertionTemp.residueserial;
                     }
                 }
 
@@ -2346,21 +2344,21 @@ namespace pdbedit
                 return -1;
             }
             // If a residue has no CA, its position stays at the origin.
-            Atom twa = new Atom();
+            Atom CAOne = new Atom();
             foreach (Atom atm in ResidueOne.atoms)
             {
                 if (atm.atomtype == "CA")
-                    twa = CopyToNewAtom(atm);
+                    CAOne = CopyToNewAtom(atm);
             }
-            Atom tha = new Atom();
+            Atom CATwo = new Atom();
             foreach (Atom atm in ResidueTwo.atoms)
             {
                 if (atm.atomtype == "CA")
-                    tha = CopyToNewAtom(atm);
+                    CATwo = CopyToNewAtom(atm);
             }
-            double distance = Math.Pow(twa.Xlaber - tha.Xlaber, 2);
-            distance += Math.Pow(twa.Ylaber - tha.Ylaber, 2);
-            distance += Math.Pow(twa.Zlaber - tha.Zlaber, 2);
+            double distance = Math.Pow(CAOne.Xlaber - CATwo.Xlaber, 2);
+            distance += Math.Pow(CAOne.Ylaber - CATwo.Ylaber, 2);
+            distance += Math.Pow(CAOne.Zlaber - CATwo.Zlaber, 2);
             return Math.Sqrt(distance);
         }
 
