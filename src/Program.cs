@@ -893,7 +893,7 @@ namespace pdbedit
                     AtomTemp.atomserial = Convert.ToInt32(temp.Substring(6, 5));
                     AtomTemp.atomtype = temp.Substring(12, 4).Trim();
                     AtomTemp.altLoc = temp.ElementAt(16);
-                    AtomTemp.atom = Convert.ToChar(AtomTemp.atomtype.ElementAt(0));
+                    AtomTemp.atom = AtomTemp.atomtype.ElementAt(0);
                     AtomTemp.Xlaber = Convert.ToDouble(temp.Substring(30, 8));
                     AtomTemp.Ylaber = Convert.ToDouble(temp.Substring(38, 8));
                     AtomTemp.Zlaber = Convert.ToDouble(temp.Substring(46, 8));
@@ -1193,7 +1193,7 @@ namespace pdbedit
                     AtomTemp.atomserial = Convert.ToInt32(temp.Substring(6, 5));
                     AtomTemp.atomtype = temp.Substring(12, 4).Trim();
                     AtomTemp.altLoc = temp.ElementAt(16);
-                    AtomTemp.atom = Convert.ToChar(AtomTemp.atomtype.ElementAt(0));
+                    AtomTemp.atom = AtomTemp.atomtype.ElementAt(0);
                     AtomTemp.Xlaber = Convert.ToDouble(temp.Substring(30, 8));
                     AtomTemp.Ylaber = Convert.ToDouble(temp.Substring(38, 8));
                     AtomTemp.Zlaber = Convert.ToDouble(temp.Substring(46, 8));
@@ -1955,7 +1955,7 @@ namespace pdbedit
                 for (int i = 0; i < ProteinMols.Count; i++)
                 {
                     string PdbFileName = protein.proteinname + "_" + ProteinMols.ElementAt(i).proteinmessage.Molecules.First().MoleculeName;
-                    string path = ProteinPath + protein.proteinname + "_" + ProteinMols.ElementAt(i).proteinmessage.Molecules.First().MoleculeID.ToString();
+                    string path = ProteinPath + protein.proteinname + "_" + ProteinMols.ElementAt(i).proteinmessage.Molecules.First().MoleculeID;
                     for (int j = i + 1; j < ProteinMols.Count; j++)
                     {
                         string PairFileName = PdbFileName + "_" + ProteinMols.ElementAt(j).proteinmessage.Molecules.First().MoleculeName;//文件名
@@ -2392,9 +2392,8 @@ namespace pdbedit
             }
             Queue<double> H = new Queue<double>();
             streamdata.WriteLine("Helix:");
-            foreach (double temp in helixdistance)
+            foreach (double TempC in helixdistance)
             {
-                double TempC = Convert.ToDouble(temp);
                 // Values of 0 or below, from residues that were not found, are left out of the
                 // statistics. If none remain, no summary line is written.
                 if (TempC > 0.000)
@@ -2427,9 +2426,8 @@ namespace pdbedit
             streamdata.WriteLine();
             Queue<double> T = new Queue<double>();
             streamdata.WriteLine("Sheet:");
-            foreach (double temp in sheetdistance)
+            foreach (double TempC in sheetdistance)
             {
-                double TempC = Convert.ToDouble(temp);
                 if (TempC > 0.000)
                 {
                     T.Enqueue(TempC);
