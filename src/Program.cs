@@ -771,8 +771,7 @@ namespace pdbedit
                         string[] Reresult = result.Split(split, StringSplitOptions.RemoveEmptyEntries);
                         foreach (string ReresultTemp in Reresult)
                         {
-                            string Resultout = ReresultTemp;
-                            SequenceTemp.ResidueName.Enqueue(Resultout);
+                            SequenceTemp.ResidueName.Enqueue(ReresultTemp);
                         }
                     }
                     //Chainid变化
@@ -787,8 +786,7 @@ namespace pdbedit
                         string[] Reresult = result.Split(split, StringSplitOptions.RemoveEmptyEntries);
                         foreach (string ReresultTemp in Reresult)
                         {
-                            string Resultout = ReresultTemp;
-                            SequenceTemp.ResidueName.Enqueue(Resultout);
+                            SequenceTemp.ResidueName.Enqueue(ReresultTemp);
                         }
                     }
                 }
@@ -817,8 +815,7 @@ namespace pdbedit
                         ResidueTemp1.iCode = icode;
                         foreach (Atom ATemp in residueAtoms)
                         {
-                            Atom AData = ATemp;
-                            ResidueTemp1.atoms.Enqueue(AData);
+                            ResidueTemp1.atoms.Enqueue(ATemp);
                         }
                         residues.Enqueue(ResidueTemp1);
                         residueAtoms.Clear();
@@ -838,8 +835,7 @@ namespace pdbedit
                         Pchain1.chainID = chainid;
                         foreach (Residue RTemp1 in residues)
                         {
-                            Residue RData = RTemp1;
-                            Pchain1.residues.Enqueue(RData);
+                            Pchain1.residues.Enqueue(RTemp1);
                         }
                         chainsTemp.Enqueue(Pchain1);
                         residues.Clear();
@@ -872,8 +868,7 @@ namespace pdbedit
                         ResidueTemp1.iCode = icode;
                         foreach (Atom ATemp in residueAtoms)
                         {
-                            Atom AData = ATemp;
-                            ResidueTemp1.atoms.Enqueue(AData);
+                            ResidueTemp1.atoms.Enqueue(ATemp);
                         }
                         residues.Enqueue(ResidueTemp1);
                         residueAtoms.Clear();
@@ -1016,8 +1011,7 @@ namespace pdbedit
                         SheetTemp.StrandsOfSheet = new Queue<Strand>();
                         foreach (Strand STemp in StrandsOfSheet)
                         {
-                            Strand SData = STemp;
-                            SheetTemp.StrandsOfSheet.Enqueue(SData);
+                            SheetTemp.StrandsOfSheet.Enqueue(STemp);
                         }
                         ProteinTemp.proteinmessage.SheetSection.Enqueue(SheetTemp);
                         StrandsOfSheet.Clear();
@@ -1120,8 +1114,7 @@ namespace pdbedit
                         ResidueTemp1.iCode = heticode;
                         foreach (Atom ATemp in hetA)
                         {
-                            Atom AData = ATemp;
-                            ResidueTemp1.atoms.Enqueue(AData);
+                            ResidueTemp1.atoms.Enqueue(ATemp);
                         }
                         hetResidues.Enqueue(ResidueTemp1);
                         hetA.Clear();
@@ -1141,8 +1134,7 @@ namespace pdbedit
                         Pchain1.chainID = hetchainid;
                         foreach (Residue RTemp1 in hetResidues)
                         {
-                            Residue RData = RTemp1;
-                            Pchain1.hetmols.Enqueue(RData);
+                            Pchain1.hetmols.Enqueue(RTemp1);
                         }
                         hetchainTemp.Enqueue(Pchain1);
                         hetResidues.Clear();
@@ -1172,8 +1164,7 @@ namespace pdbedit
                         ResidueTemp1.iCode = heticode;
                         foreach (Atom ATemp in hetA)
                         {
-                            Atom AData = ATemp;
-                            ResidueTemp1.atoms.Enqueue(AData);
+                            ResidueTemp1.atoms.Enqueue(ATemp);
                         }
                         hetResidues.Enqueue(ResidueTemp1);
                         hetA.Clear();
@@ -1227,8 +1218,7 @@ namespace pdbedit
             ResidueTemp.atoms = new Queue<Atom>();
             foreach (Atom ATemp in residueAtoms)
             {
-                Atom AData = ATemp;
-                ResidueTemp.atoms.Enqueue(AData);
+                ResidueTemp.atoms.Enqueue(ATemp);
             }
             ResidueTemp.residuename = ResidueName;
             ResidueTemp.residueserial = serial;
@@ -1241,8 +1231,7 @@ namespace pdbedit
             chainTemp.residues = new Queue<Residue>();
             foreach (Residue RTemp in residues)
             {
-                Residue RData = RTemp;
-                chainTemp.residues.Enqueue(RData);
+                chainTemp.residues.Enqueue(RTemp);
             }
             chainsTemp.Enqueue(chainTemp);
             residues.Clear();
@@ -1260,8 +1249,7 @@ namespace pdbedit
             sheettemp1.StrandsOfSheet = new Queue<Strand>();
             foreach (Strand STemp in StrandsOfSheet)
             {
-                Strand SData = STemp;
-                sheettemp1.StrandsOfSheet.Enqueue(SData);
+                sheettemp1.StrandsOfSheet.Enqueue(STemp);
             }
             ProteinTemp.proteinmessage.SheetSection.Enqueue(sheettemp1);
 
@@ -1270,8 +1258,7 @@ namespace pdbedit
             ResidueTempHetatm.atoms = new Queue<Atom>();
             foreach (Atom ATemp in hetA)
             {
-                Atom AData = ATemp;
-                ResidueTempHetatm.atoms.Enqueue(AData);
+                ResidueTempHetatm.atoms.Enqueue(ATemp);
             }
             ResidueTempHetatm.residuename = hetResidueName;
             ResidueTempHetatm.residueserial = hetserial;
@@ -1284,8 +1271,7 @@ namespace pdbedit
             hetChainTemp.hetmols = new Queue<Residue>();
             foreach (Residue hetTemp in hetResidues)
             {
-                Residue RData = hetTemp;
-                hetChainTemp.hetmols.Enqueue(RData);
+                hetChainTemp.hetmols.Enqueue(hetTemp);
             }
             hetchainTemp.Enqueue(hetChainTemp);
             hetResidues.Clear();
@@ -1345,8 +1331,7 @@ namespace pdbedit
         //选择chain
         static Queue<Chain> SelectChains(Protein proteinin, string SelectChainsID)
         {
-            Protein protein = new Protein();
-            protein = CopyToNewProtein(proteinin);
+            Protein protein = CopyToNewProtein(proteinin);
             bool flag = false;
             Queue<Chain> SelectChains;
             // "all" returns the chains of a fresh deep copy, not of the caller's protein.
@@ -1440,9 +1425,8 @@ namespace pdbedit
             bool flag = false;
             if (moleculeid.Length != 0)
             {
-                foreach (Molecule mole in ProteinIn.proteinmessage.Molecules)
+                foreach (Molecule MoleTemp in ProteinIn.proteinmessage.Molecules)
                 {
-                    Molecule MoleTemp = mole;
                     // MoleculeID is compared as text with the argument. Only the first matching
                     // molecule is used.
                     if (MoleTemp.MoleculeID.ToString() == moleculeid)
@@ -1461,9 +1445,8 @@ namespace pdbedit
             }
             else if (name.Length != 0)
             {
-                foreach (Molecule mole in ProteinIn.proteinmessage.Molecules)
+                foreach (Molecule MoleTemp in ProteinIn.proteinmessage.Molecules)
                 {
-                    Molecule MoleTemp = mole;
                     // The name match is a case-sensitive substring test against the upper-cased
                     // argument. The chains of every matching molecule are joined.
                     if (MoleTemp.MoleculeName.Contains(name.ToUpper()))
@@ -1631,7 +1614,6 @@ namespace pdbedit
             // empty file.
             if (chainsID.ToLower() != "none")
             {
-                SelectedChains = new Queue<Chain>();
                 SelectedChains = SelectChains(protein, chainsID);
                 foreach (Chain chain in SelectedChains)
                 {
@@ -1734,12 +1716,11 @@ namespace pdbedit
                 ChainOut.residues = new Queue<Residue>();
                 foreach (Residue resiTemp in chainTemp.residues)
                 {
-                    Residue ResiOut = new Residue();
                     // Only residues with a blank insertion code are kept. Inserted residues such
                     // as 27A are dropped.
                     if (resiTemp.iCode == blank)
                     {
-                        ResiOut = CopyToNewResidue(resiTemp);
+                        Residue ResiOut = CopyToNewResidue(resiTemp);
                         ChainOut.residues.Enqueue(ResiOut);
                     }
                 }
@@ -1872,15 +1853,13 @@ namespace pdbedit
                     ResiOut.atoms = new Queue<Atom>();
                     foreach (Atom atomtemp in resiTemp.atoms)
                     {
-                        Atom AtomOut = new Atom();
-
                         // Any atom whose element symbol ends in 'H' is dropped. Element is always
                         // set by the parser for ATOM records, so Last() has a character to read.
                         if (atomtemp.element.Last() == 'H')
                         {
                             continue;
                         }
-                        AtomOut = CopyToNewAtom(atomtemp);
+                        Atom AtomOut = CopyToNewAtom(atomtemp);
                         ResiOut.atoms.Enqueue(AtomOut);
                     }
                     ChainOut.residues.Enqueue(ResiOut);
@@ -2489,13 +2468,11 @@ namespace pdbedit
                         C.residues = new Queue<Residue>();
                         foreach (Residue residue in chain.residues)
                         {
-                            Residue R = new Residue();
                             double XArray = 0;
                             double YArray = 0;
                             double ZArray = 0;
                             if (residue.atoms != null)
                             {
-                                R.atoms = new Queue<Atom>();
                                 foreach (Atom atom in residue.atoms)
                                 {
                                     if (atom.atomtype == "CA")
@@ -2508,7 +2485,7 @@ namespace pdbedit
                                     }
                                 }
                             }
-                            R = ParallelMoveResidue(residue, XArray, YArray, ZArray);
+                            Residue R = ParallelMoveResidue(residue, XArray, YArray, ZArray);
                             C.residues.Enqueue(R);
                         }
                     }
@@ -2767,9 +2744,8 @@ namespace pdbedit
                 AminoPairOut.Pair = new Queue<AminoPair>();
                 if (AminoPairIn.Pair.Count() != 0)
                 {
-                    foreach (AminoPair apairTemp in AminoPairIn.Pair)
+                    foreach (AminoPair APtemp in AminoPairIn.Pair)
                     {
-                        AminoPair APtemp = apairTemp;
                         double XArray = 0;
                         double YArray = 0;
                         double ZArray = 0;
@@ -3048,7 +3024,6 @@ namespace pdbedit
                 APLOut.Pair = new Queue<AminoPair>();
                 if (AminoPairListIn.Pair.Count() != 0)
                 {
-                    APLOut.Pair = new Queue<AminoPair>();
                     foreach (AminoPair apairTemp in AminoPairListIn.Pair)
                     {
                         AminoPair APtemp = new AminoPair();
@@ -3070,18 +3045,16 @@ namespace pdbedit
             ChainTemp.chainID = 'A';
             ChainTemp.residues = new Queue<Residue>();
             int resserial = 0, atomserial = 0;
-            foreach (AminoPair Apair in AminoPairsIn.Pair)
+            foreach (AminoPair ap in AminoPairsIn.Pair)
             {
-                AminoPair ap = Apair;
                 Residue ResTemp = CopyToNewResidue(ap.HeadResidue);
                 resserial++;
                 // Residues and atoms are renumbered from 1 across the whole file, so every pair
                 // stays distinct in the one output chain.
                 ResTemp.residueserial = resserial;
                 ResTemp.atoms.Clear();
-                foreach (Atom atemp in ap.HeadResidue.atoms)
+                foreach (Atom atomtemp in ap.HeadResidue.atoms)
                 {
-                    Atom atomtemp = atemp;
                     Atom atemp1 = CopyToNewAtom(atomtemp);
                     atomserial++;
                     atemp1.atomserial = atomserial;
@@ -3093,9 +3066,8 @@ namespace pdbedit
                 resserial++;
                 ResTemp1.residueserial = resserial;
                 ResTemp1.atoms.Clear();
-                foreach (Atom atemp in ap.TailResidue.atoms)
+                foreach (Atom atomtemp in ap.TailResidue.atoms)
                 {
-                    Atom atomtemp = atemp;
                     Atom atemp1 = CopyToNewAtom(atomtemp);
                     atomserial++;
                     atemp1.atomserial = atomserial;
@@ -3151,13 +3123,11 @@ namespace pdbedit
             }
             foreach (Residue res1 in OutPutChain.residues)
             {
-                Residue res = new Residue();
-                res = CopyToNewResidue(res1);
+                Residue res = CopyToNewResidue(res1);
                 res.atoms.Clear();
                 foreach (Atom atom1 in res1.atoms)
                 {
-                    Atom atom = new Atom();
-                    atom = CopyToNewAtom(atom1);
+                    Atom atom = CopyToNewAtom(atom1);
                     // Occupancy is overwritten with the depth score and tempfactor is cleared.
                     // Only the CA atom copies its score into tempfactor below.
                     atom.occupancy = 0;
@@ -3420,9 +3390,7 @@ namespace pdbedit
             Queue<Protein> Proteins = new Queue<Protein>();
             if (File.Exists(args[0]))
             {
-                string[] q = new string[1];
-                q[0] = args[0];
-                Proteins.Enqueue(FormatData(q[0]));
+                Proteins.Enqueue(FormatData(args[0]));
             }
             else if (Directory.Exists(args[0]))
             {
@@ -3463,27 +3431,24 @@ namespace pdbedit
                     break;
 
                 case "-deleteh":
-                    Protein protemp = new Protein();
                     foreach (Protein p in Proteins)
                     {
-                        protemp = CopyToNewProtein(DeleteHAtom(p));
+                        Protein protemp = CopyToNewProtein(DeleteHAtom(p));
                         OutputChains(protemp, "all", "none", outpath);
                     }
                     break;
                 case "-sselecticode":
-                    Protein protemps = new Protein();
                     foreach (Protein p in Proteins)
                     {
-                        protemps = CopyToNewProtein(SmartSelectiCode(p));
+                        Protein protemps = CopyToNewProtein(SmartSelectiCode(p));
                         OutputChains(protemps, "all", "none", outpath);
                     }
                     break;
 
                 case "-dselecticode":
-                    Protein protempd = new Protein();
                     foreach (Protein p in Proteins)
                     {
-                        protempd = CopyToNewProtein(DefaultSelectiCode(p));
+                        Protein protempd = CopyToNewProtein(DefaultSelectiCode(p));
                         OutputChains(protempd, "all", "none", outpath);
                     }
                     break;
@@ -3617,13 +3582,11 @@ namespace pdbedit
                     break;
 
                 case "-getaminopair":
-                    Queue<AminoPairList> pairs = new Queue<AminoPairList>();
-                    pairs = GetAminoPairs(Proteins);
+                    Queue<AminoPairList> pairs = GetAminoPairs(Proteins);
                     int total = 0;
                     StreamWriter Dat = new StreamWriter(outpath + "outinfo.txt");
-                    foreach (AminoPairList ppairTemp in pairs)
+                    foreach (AminoPairList APtemp in pairs)
                     {
-                        AminoPairList APtemp = ppairTemp;
                         Dat.WriteLine("{0}:{1}", APtemp.PairName, APtemp.Pair.Count);
                         total += APtemp.Pair.Count;
                         AminoPairList APTemp = CAParalleMovePairResidue(APtemp);
@@ -3636,11 +3599,9 @@ namespace pdbedit
                     break;
 
                 case "-getaminopair_dis":
-                    Queue<AminoPairList> pairss = new Queue<AminoPairList>();
-                    pairss = GetAminoPairs(Proteins);
-                    foreach (AminoPairList ppairTemp in pairss)
+                    Queue<AminoPairList> pairss = GetAminoPairs(Proteins);
+                    foreach (AminoPairList APtemp in pairss)
                     {
-                        AminoPairList APtemp = ppairTemp;
                         AminoPairList APTemp = CAParalleMovePairResidue(APtemp);
                         //默认主链
                         APTemp = GetAminoPairListCAAtom(RevolveAminoPairList(APTemp, "CA", "C", "N", "Main", "true"));
@@ -3775,7 +3736,6 @@ namespace pdbedit
             }
 
             sp.Stop();
-            TimeSpan tempsp = sp.Elapsed;
             Console.WriteLine("sucessful!");
         }
     }
